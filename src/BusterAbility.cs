@@ -1,0 +1,6 @@
+using UnityEngine;
+
+// The buster ability
+public class BusterAbility : AbilityBase
+{
+}

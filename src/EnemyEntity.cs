@@ -1,0 +1,13 @@
+using UnityEngine;
+
+/// <summary>
+/// Enemy-side entity; myBot is set by BotController.Initialize.
+/// </summary>
+public class EnemyEntity : BaseEntity
+{
+    public EnemyEntity()
+    {
+    }
+
+    internal BotController myBot;
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+// The shares ability
+public class GMESharesAbility : AbilityBase
+{
+}

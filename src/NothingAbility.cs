@@ -1,0 +1,6 @@
+using UnityEngine;
+
+// The nothing ability
+public class NothingAbility : AbilityBase
+{
+}
