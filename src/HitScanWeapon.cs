@@ -15,7 +15,19 @@ public class HitScanWeapon : WeaponBase
         if (Physics.Raycast(barrelTransform.position, barrelTransform.forward, out hit, weaponData.range, reverseCombinedLayerMask))
         {
             CreateTracer(hit.point);
-            GetHitTarget(hit);
+            HitTarget target = GetHitTarget(hit);
+            if (target == HitTarget.Player || target == HitTarget.Enemy)
+            {
+                BaseEntity entity = GetHitEntity(hit);
+                if (entity)
+                {
+                    entity.TakeDamage(CalculateDamage(hit.transform.CompareTag("Head")));
+                }
+            }
+            else if (target == HitTarget.Ragdoll)
+            {
+                ApplyForceToHitRagdoll(hit.transform.gameObject);
+            }
         }
         else//Create the tracer shooting forwards to max range
         {

@@ -14,7 +14,7 @@ public class SpawnPoint : MonoBehaviour
     {
         // Counts enemy-layer colliders within 2 units. The 5-slot buffer only caps the count, and
         // any hit blocks the spawn point.
-        int num = Physics.OverlapSphereNonAlloc(transform.position, 2, collisions, LayerMask.GetMask("enemy"));
+        int num = Physics.OverlapSphereNonAlloc(transform.position, 2, collisions, LayerMask.GetMask("Enemy"));
         if (num > 0)
         {
             return false;

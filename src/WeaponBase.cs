@@ -1,6 +1,5 @@
 using System.Collections;
 using System.Collections.Generic;
-using InputsProjectTwo;
 using MEC;
 using UnityEngine;
 
@@ -134,7 +133,7 @@ public class WeaponBase : MonoBehaviour
 
     protected void ShowBulletShellEffect()
     {
-        if (ownerEntity != null) return;
+        if (ownerEntity == null) return;
 
         if (!string.IsNullOrEmpty(weaponData.BulletShellEffectIdentifier))
         {

@@ -1,0 +1,6 @@
+public enum CameraFollowStyle
+{
+    KeepAllPlayersInView,
+    Dynamic,
+    Default,
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// Components that PoolManager resets each time their object is taken from the pool.
+/// </summary>
+public interface IPooledResettable
+{
+    void ResetSettings();
+}

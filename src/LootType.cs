@@ -1,0 +1,8 @@
+public enum LootType
+{
+    Nothing,
+    Weapon,
+    Ability,
+    BasicMonster,
+    MonsterWave,
+}
