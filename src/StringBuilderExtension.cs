@@ -147,7 +147,7 @@ public static class StringBuilderExtension
 			// The end is trimmed before the start so endIndex stays valid. Removing leading
 			// characters first would shift it.
 			if (endIndex < sb.Length - 1) sb.Length = endIndex + 1;
-			if (i > 0) sb = sb.Remove(0, i);
+			if (i > 0 && sb.Length > 0) sb = sb.Remove(0, i);
 
 			return sb;
 	}

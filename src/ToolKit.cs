@@ -93,7 +93,7 @@ public static class ToolKit
         if (self.Count == 0)
         {
             self.Add(item);
-            return self.Count;
+            return self.Count - 1;
         }
 
         // Appending when the last element is <= item skips the search and puts equal items after
@@ -101,7 +101,7 @@ public static class ToolKit
         if (self[self.Count - 1].CompareTo(item) <= 0)
         {
             self.Add(item);
-            return self.Count;
+            return self.Count - 1;
         }
 
         if (self[0].CompareTo(item) >= 0)
