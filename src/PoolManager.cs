@@ -40,7 +40,7 @@ public class PoolManager : MonoBehaviour
         GameObject pooledObject = null;
         foreach (KeyValuePair<GameObject, string> pair in pooledObjects)
         {
-            if (pair.Value == identifier && !pair.Key.activeSelf)
+            if (pair.Value == identifier && pair.Key != null && !pair.Key.activeSelf)
             {
                 pooledObject = pair.Key;
                 break;

@@ -19,13 +19,15 @@ namespace UnityEngine.AI
             return true;
         }
 
-        /// <summary>Each frame: straight toward the destination at speed, stopping at stoppingDistance.</summary>
+        /// <summary>Each frame: a step straight toward the destination at speed, until it is within stoppingDistance.</summary>
         void Update()
         {
             if (destination == null) return;
             Vector3 toTarget = destination.Value - transform.position;
-            float step = Mathf.Clamp(toTarget.magnitude - stoppingDistance, 0, speed * Time.deltaTime);
-            transform.position += toTarget.normalized * step;
+            if (toTarget.magnitude > stoppingDistance)
+            {
+                transform.position = Vector3.MoveTowards(transform.position, destination.Value, speed * Time.deltaTime);
+            }
         }
     }
 }
