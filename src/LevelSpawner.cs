@@ -42,7 +42,6 @@ public class LevelSpawner : MonoBehaviour
             {
                 EnemyData data = enemyDatas[(int)spawnPoint.enemyType];
                 GameObject bot = Instantiate(data.prefab, spawnPoint.transform.position, spawnPoint.transform.rotation);
-                bot.SetActive(true);
                 bot.GetComponent<BotController>().Initialize(data);
                 spawnedCount++;
             }
