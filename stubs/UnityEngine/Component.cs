@@ -33,12 +33,10 @@ namespace UnityEngine
         public bool CompareTag(string tag) => owner.CompareTag(tag);
         public void SendMessage(string methodName, object value = null) => owner.SendMessage(methodName, value);
 
-        internal virtual bool IsEnabled => true;
-
         /// <summary>Calls Awake the first time the object is active, then OnEnable or OnDisable on each real change.</summary>
         internal void Refresh()
         {
-            if (destroyed || !(this is Behaviour))
+            if (destroyed || !(this is Behaviour behaviour))
             {
                 return;
             }
@@ -52,7 +50,7 @@ namespace UnityEngine
             {
                 Engine.StopCoroutines(this);
             }
-            bool shouldBeEnabled = active && IsEnabled && !destroyed;
+            bool shouldBeEnabled = active && behaviour.enabled;
             if (shouldBeEnabled != enableCalled && awoken)
             {
                 enableCalled = shouldBeEnabled;
@@ -77,8 +75,6 @@ namespace UnityEngine
                 }
             }
         }
-
-        internal override bool IsEnabled => m_Enabled;
     }
 
     public class MonoBehaviour : Behaviour
