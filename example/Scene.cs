@@ -108,7 +108,8 @@ public static class Scene
         spawner.enemyDatas.Add(Bot(prefabs, EnemyData.EnemyType.Melee, data.GetWeaponDataWithId(7), 60, 3.5f));
         spawner.enemyDatas.Add(Bot(prefabs, EnemyData.EnemyType.Ranged, data.GetWeaponDataWithId(8), 40, 3f));
         spawner.enemyDatas.Add(Bot(prefabs, EnemyData.EnemyType.Charger, data.GetWeaponDataWithId(9), 80, 2.5f));
-        Vector3[] spawnPositions = { new Vector3(10, 0, 10), new Vector3(10, 0, -10), new Vector3(14, 0, 0), new Vector3(-10, 0, -10), new Vector3(-10, 0, 10), new Vector3(-14, 0, 0) };
+        Vector3[] spawnPositions = { new Vector3(10, 0, 10), new Vector3(10, 0, -10), new Vector3(14, 0, 0), new Vector3(-10, 0, -10), new Vector3(-10, 0, 10), new Vector3(-14, 0, 0),
+            new Vector3(0, 0, 14), new Vector3(0, 0, -14), new Vector3(18, 0, 8), new Vector3(18, 0, -8), new Vector3(-18, 0, -8), new Vector3(-18, 0, 8) };
         for (int i = 0; i < spawnPositions.Length; i++)
         {
             New("SpawnPoint", null, spawnPositions[i]).AddComponent<SpawnPoint>().enemyType = (EnemyData.EnemyType)(i % 3);

@@ -107,8 +107,8 @@ public class BaseEntity : MonoBehaviour
     }
 
     /// <summary>
-    /// Deactivates every weapon and then activates only the weapon at index; an out-of-range index
-    /// leaves no weapon active.
+    /// Cancels any reload, deactivates every weapon and then activates only the weapon at index;
+    /// an out-of-range index leaves no weapon active.
     /// </summary>
     internal virtual void ChangeWeapon(int index)
     {
@@ -118,6 +118,7 @@ public class BaseEntity : MonoBehaviour
         }
         foreach (WeaponBase weapon in weapons)
         {
+            weapon.CancelReload();
             weapon.gameObject.SetActive(false);
         }
 

@@ -158,8 +158,8 @@ public class WeaponBase : MonoBehaviour
         _isReloading = true;
         entityAnimator.SetReloadingState(true);
 
-        // The reload timer ends along with this weapon's GameObject, so a destroyed or deactivated
-        // weapon never refills.
+        // The reload timer ends along with this weapon's GameObject. BaseEntity.ChangeWeapon cancels
+        // the reload of a weapon it puts away, so its next trigger pull reloads it.
         Timing.RunCoroutine(ReloadCoroutine().CancelWith(gameObject));
         
         if (!string.IsNullOrEmpty(weaponData.ReloadSoundEffect))

@@ -62,6 +62,18 @@ public class RunTests : GameTest
         Assert.Equal(3.5f * 1.15f, bots[0].GetComponent<NavMeshAgent>().speed, 3);
     }
 
+    /// <summary>Clearing level 3 brings all twelve of level 4's bots.</summary>
+    [Fact]
+    public void LevelBringsEveryBotItsDataNames()
+    {
+        StartRun();
+        GameManager.Instance.currentLevel = 3;
+        GameManager.Instance.KillAllEnemies();
+        Wait(2.2f);
+        Assert.Equal(4, GameManager.Instance.currentLevel);
+        Assert.Equal(12, GameManager.Instance.activeEnemies.Count(b => !b.IsDead));
+    }
+
     /// <summary>Move (0, 1) walks the hero 5 units a second toward the top of the screen; the mouse over a floor point turns it there.</summary>
     [Fact]
     public void MoveActionMovesAndTheMouseTurnsTheHero()

@@ -128,6 +128,20 @@ public class WeaponTests : GameTest
         Assert.Equal(12f, pistol._bulletsInClip);
     }
 
+    /// <summary>A pistol put away mid-reload and taken out again reloads on its next trigger pull and fires.</summary>
+    [Fact]
+    public void WeaponSwappedOutMidReloadReloadsWhenBack()
+    {
+        Place();
+        WeaponBase pistol = Equip("Pistol");
+        Hold(KeyCode.Mouse0, 3);
+        Equip("Shotgun");
+        Wait(1.5f);
+        Equip("Pistol");
+        Hold(KeyCode.Mouse0, 1.3f);
+        Assert.Equal(11f, pistol._bulletsInClip);
+    }
+
     [Fact]
     public void CalculateDamageScalesBotsByDifficultyAndHeadShotsByHalf()
     {
