@@ -127,6 +127,7 @@ public static class Program
             string ability = hero.currentAbility == null ? "none" : $"{hero.currentAbility.abilityData.AbilityClassName} (ready {hero.currentAbility.GetCooldownLerp() * 100:F0}%)";
             Console.WriteLine($"Hero: health {hero.CurrentHealth:F0}/{hero.MaxHealth:F0} at {hero.transform.position} facing {hero.transform.eulerAngles.y:F0}°, weapon {weapon}, ability {ability}");
         }
+        Console.WriteLine("Camera at " + Camera.main.transform.position);
         foreach (EnemyEntity bot in game.activeEnemies)
         {
             Console.WriteLine($"Bot {bot.name.Replace("(Clone)", "")}: health {Math.Max(bot.CurrentHealth, 0):F0}/{bot.MaxHealth:F0} at {bot.transform.position}{(bot.IsDead ? " (dead)" : "")}");

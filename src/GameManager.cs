@@ -71,7 +71,7 @@ public class GameManager : MonoBehaviour
 
     public void LevelComplete()
     {
-        if (currentLevel > 0)
+        if (currentLevel >= 0)
         {
             activeEnemies = new List<EnemyEntity>();
             Debug.Log("LEVEL " + currentLevel + "COMPLETE");
@@ -79,7 +79,7 @@ public class GameManager : MonoBehaviour
         if (currentLevel == -1)
         {
             activeEnemies = new List<EnemyEntity>();
-            ReferenceManager.Instance.playerEntity.ChangeCurrentAbility(DataManager.Instance.GetAbilityDataWithId(UnityEngine.Random.Range(0, DataManager.Instance.GetAbilityDataAmount() - 1)));
+            ReferenceManager.Instance.playerEntity.ChangeCurrentAbility(DataManager.Instance.GetAbilityDataWithId(UnityEngine.Random.Range(0, DataManager.Instance.GetAbilityDataAmount())));
         }
         else
         {

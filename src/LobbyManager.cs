@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.InputSystem;
 
@@ -27,8 +28,9 @@ public class LobbyManager : MonoBehaviour
     void OnPlayerJoined (UnityEngine.InputSystem.PlayerInput pInput)
     {
         pInput.transform.SetParent(transform);
-        // IDs are 1-based from the list size, so the first join is ID 1, "Player 1".
-        int playerID = players.Count + 1;
+        // IDs are 1-based, one above the highest ID still joined, so the first join is ID 1,
+        // "Player 1", and a join after a leave takes no ID that is in use.
+        int playerID = players.Count == 0 ? 1 : players.Max(p => p.playerID) + 1;
 
         string playerName = "Player " + playerID;
         pInput.gameObject.name = playerName;

@@ -44,12 +44,16 @@ public class MeleeChargeWeapon : MeleeWeapon
         while(timeSwung < meleeSwingDuration)
         {
             if (ownerEntity.IsDead)
+            {
+                isMeleeing = false;
                 yield break;
+            }
 
             // The loop ends at once for owners that are not enemy bots, so only enemy owners ever
             // deal damage here.
             if(enemy == null || enemy.myBot == null)
             {
+                isMeleeing = false;
                 yield break;
             }
 

@@ -75,7 +75,10 @@ public class MeleeWeapon : WeaponBase
         while (timeSwung < meleeSwingDuration)
         {
             if (ownerEntity.IsDead)
+            {
+                isMeleeing = false;
                 yield break;
+            }
 
             // Removes the owner's layer so allies on that layer are not hit.
             int reverseCombinedLayerMask = ~(LayerMask.GetMask(LayerMask.LayerToName(ownerEntity.gameObject.layer)));

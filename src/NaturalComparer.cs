@@ -29,6 +29,8 @@ public class NaturalComparer: Comparer<string>, IDisposable {
   
   public override int Compare(string x, string y) {
     if (x == y) return 0; // handles case where both are null
+    if (x == null) return -1; // null sorts first
+    if (y == null) return 1;
 
     string[] xParts;
     string[] yParts;

@@ -126,9 +126,9 @@ public class PlayerCamera : MonoBehaviour
 		if(screenScale < thresholdToScale)
 		{
 			// Example with the default amount 0.3: 0.5625 / 0.75 = 0.75, so the multiplier is 1 +
-			// 0.75 * 0.3 = 1.225. The result never exceeds 1.3 and nears 1.3 as the ratio nears
-			// the threshold, so it jumps from about 1.3 back to 1 at 0.75.
-			fovScaleMultiplier = 1 + ((screenScale / thresholdToScale) * fovScalingAmount);
+			// (1 - 0.75) * 0.3 = 1.075. Narrower screens widen more, up to 1.3, and the multiplier
+			// nears 1 as the ratio nears the threshold.
+			fovScaleMultiplier = 1 + ((1 - screenScale / thresholdToScale) * fovScalingAmount);
 		}
 	}
 
@@ -206,7 +206,8 @@ public class PlayerCamera : MonoBehaviour
 
 		if (CurrentCameraSettings != null && cameraBehaviour != null)
 		{
-			cameraBehaviour.fieldOfView = CurrentCameraSettings.fieldOfView * fovScaleMultiplier;
+			// A shake ends at the new style's FOV.
+			originalfov = cameraBehaviour.fieldOfView = CurrentCameraSettings.fieldOfView * fovScaleMultiplier;
 		}
 
 		if (snapToSettings)
@@ -347,8 +348,7 @@ public class PlayerCamera : MonoBehaviour
 		{
 			if (dynamicSpeed)
 			{
-				// Both multipliers start at 1 and are only ever read, so this branch always runs.
-				// The move is then scaled by _ballZoomSpeed (69).
+				// Both multipliers start at 0 and are only ever read, so this branch never runs.
 				if (_ballZoomMultiplier > 0 || _landingAreaZoomMultiplier > 0)
 				{
 					if (_zoomAddon < 30)
@@ -373,8 +373,7 @@ public class PlayerCamera : MonoBehaviour
 					transform.position = newVec;
 				}
 			}
-			// Never true while both multipliers stay at 1, so _zoomAddon only grows up to about
-			// 30.
+			// Never true while both multipliers stay at 0, so _zoomAddon stays 0.
 			if (_ballZoomMultiplier < 0 && _landingAreaZoomMultiplier < 0 && Time.time - _lastZoomAddTime > 1.0f)
 			{
 				_zoomAddon -= 40 * Time.deltaTime;
@@ -390,8 +389,8 @@ public class PlayerCamera : MonoBehaviour
 
 	bool _activateSwingPositioning;
 	float _ballOverTime;
-	float _ballZoomMultiplier = 1;
-	float _landingAreaZoomMultiplier = 1;
+	float _ballZoomMultiplier = 0;
+	float _landingAreaZoomMultiplier = 0;
 	float _ballZoomSpeed = 69;
 	float _zoomAddon;
 	float _lastZoomAddon;

@@ -127,7 +127,7 @@ public class PlayerController : MonoBehaviour
 
     private void UpdateLookAtPosition()
     {
-        int mask = 1 << LayerMask.NameToLayer("Floor");
+        int mask = 1 << LayerMask.NameToLayer("Floor") | 1 << LayerMask.NameToLayer("Border");
         if (Physics.Raycast(Camera.main.ScreenPointToRay(Input.mousePosition), out RaycastHit hit, Mathf.Infinity, mask))
         {
             // Hits on the Border layer are ignored, so the previous look point is kept.

@@ -73,7 +73,7 @@ public class PlayerEntity : BaseEntity
         {
 	        for (int i = 0; i < 10; i++)
 	        {
-		        if (allDatas[randomAbilityIndex] != currentAbility.abilityData)
+		        if (currentAbility == null || allDatas[randomAbilityIndex] != currentAbility.abilityData)
 		        {
 			        ChangeCurrentAbility(allDatas[randomAbilityIndex]);
 			        break;

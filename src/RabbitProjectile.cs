@@ -58,8 +58,9 @@ public class RabbitProjectile : Projectile
         }
         else
         {
+            Vector3 lastPosition = this.transform.position;
             base.ProjectileFixedUpdate();
-            Vector3 delta = this.transform.position - PreviousPosition;
+            Vector3 delta = this.transform.position - lastPosition;
             // Faces along the latest step with its length doubled; only the direction matters for
             // LookAt.
             this.transform.LookAt(this.transform.position + delta + delta);

@@ -19,6 +19,8 @@ public class RagdollHandler : MonoBehaviour
 
 	void Awake()
 	{
+		_animator = GetComponent<Animator>();
+
 		// collider
 		_colliders = new List<Collider>();
 		foreach(Collider col in GetComponentsInChildren<UnityEngine.Collider>())

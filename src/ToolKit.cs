@@ -348,7 +348,9 @@ public static class ToolKit
         List<Type> returnedTypes;
         // Empty results are cached as well, so a name that matched nothing is not scanned for
         // again.
-        if (typeCache.TryGetValue(className, out returnedTypes))
+        // Cached per class name and assembly filter, so each filter gets its own scan.
+        string cacheKey = assemblyName + ":" + className;
+        if (typeCache.TryGetValue(cacheKey, out returnedTypes))
             return returnedTypes;
 
         returnedTypes = new List<Type>();
@@ -374,7 +376,7 @@ public static class ToolKit
             }
         }
 
-        typeCache[className] = returnedTypes;
+        typeCache[cacheKey] = returnedTypes;
 
         return returnedTypes;
     }

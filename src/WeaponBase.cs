@@ -156,7 +156,7 @@ public class WeaponBase : MonoBehaviour
         if (_bulletsInClip == clipSize || _isReloading) return;
 
         _isReloading = true;
-        entityAnimator.SetReloadingState(true);
+        if (entityAnimator) entityAnimator.SetReloadingState(true);
 
         // The reload timer ends along with this weapon's GameObject. BaseEntity.ChangeWeapon cancels
         // the reload of a weapon it puts away, so its next trigger pull reloads it.
@@ -171,7 +171,7 @@ public class WeaponBase : MonoBehaviour
     public virtual void CancelReload()
     {
         _isReloading = false;
-        entityAnimator.SetReloadingState(false);
+        if (entityAnimator) entityAnimator.SetReloadingState(false);
     }
 
     protected Vector3 GetSpreadVector(Transform directionTransform)
@@ -193,7 +193,7 @@ public class WeaponBase : MonoBehaviour
             _isReloading = false;
             _bulletsInClip = clipSize;
 
-            entityAnimator.SetReloadingState(false);
+            if (entityAnimator) entityAnimator.SetReloadingState(false);
         }
     }
     

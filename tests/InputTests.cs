@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -36,5 +37,10 @@ public class InputTests : GameTest
         SendAction("Interact", 1f);
         Assert.Equal(1, starts);
         Assert.Equal(1, actions);
+
+        LobbyManager.Instance.Join();
+        LobbyManager.Instance.Leave();
+        LobbyManager.Instance.Join();
+        Assert.Equal(new[] { "Player 2", "Player 3" }, LobbyManager.Instance.Players.Select(p => p.playerName));
     }
 }

@@ -6,7 +6,7 @@ using Xunit;
 
 public class RunTests : GameTest
 {
-    /// <summary>Start: the hero joins and the camera follows it, the rolled weapon and ability show as "old -> new", then level 0's bots stand at their spawn points.</summary>
+    /// <summary>Start: the hero joins and the camera follows it at 20 a second, the rolled weapon and ability show as "old -> new", then level 0's bots stand at their spawn points.</summary>
     [Fact]
     public void StartButtonSpawnsTheHeroAndLevelZero()
     {
@@ -22,9 +22,11 @@ public class RunTests : GameTest
         Assert.Equal("Shotgun -> " + Hero.currentWeapon.weaponData.WeaponPublicName, loading.weaponText.text);
         Assert.EndsWith(" -> " + Hero.currentAbility.abilityData.AbilityClassName, loading.abilityText.text);
 
+        Vector3 offset = PlayerCamera.Instance.CameraSettingsDictionary[CameraStyle.Default].offsetFromTarget;
         Hero.transform.position = new Vector3(3, 0, 4);
         Engine.Step(Frame);
-        Vector3 offset = PlayerCamera.Instance.CameraSettingsDictionary[CameraStyle.Default].offsetFromTarget;
+        Assert.Equal(offset + Hero.transform.position / 5 * (20 * Frame), Camera.main.transform.position);
+        Wait(0.25f);
         Assert.Equal(Hero.transform.position + offset, Camera.main.transform.position);
 
         for (int frame = 0; frame < 180 && GameManager.Instance.activeEnemies.Count == 0; frame++)
@@ -37,7 +39,7 @@ public class RunTests : GameTest
             GameManager.Instance.activeEnemies.Select(b => $"{b.name} {b.transform.position} {b.currentWeapon.weaponData.WeaponPublicName}"));
     }
 
-    /// <summary>Clearing level 0 multiplies the difficulty by 1.15, rolls a new weapon and ability and brings level 1's five bots, stronger.</summary>
+    /// <summary>Clearing level 0 empties the bot list, multiplies the difficulty by 1.15, rolls a new weapon and ability and brings level 1's five bots, stronger.</summary>
     [Fact]
     public void ClearedLevelLeadsToTheNext()
     {
@@ -49,6 +51,7 @@ public class RunTests : GameTest
             bot.TakeDamage(Mathf.Infinity);
         }
         Wait(0.1f);
+        Assert.Empty(GameManager.Instance.activeEnemies);
         Assert.Equal(1, GameManager.Instance.currentLevel);
         Assert.Equal(1.15f, GameManager.Instance.difficultyMultiplier, 5);
         Assert.NotEqual(weapon, Hero.currentWeapon.weaponData);
@@ -121,11 +124,16 @@ public class RunTests : GameTest
         Assert.Same(LevelManager.GetLevel(1), LevelManager.GetLevel(6));
     }
 
-    /// <summary>Seeded rerolls never repeat the current weapon or ability, and reach every weapon and ability.</summary>
+    /// <summary>A reroll gives a hero with no ability yet one; seeded rerolls never repeat the current weapon or ability, and reach every weapon and ability.</summary>
     [Fact]
     public void RandomWeaponAndAbilityDoNotRepeat()
     {
-        StartRun(3);
+        UnityEngine.Random.InitState(3);
+        GameManager.Instance.StartGame();
+        Engine.Step(Frame);
+        Hero.SetRandomAbility();
+        Assert.NotNull(Hero.currentAbility);
+        Wait(2.5f);
         HashSet<WeaponData> weapons = new HashSet<WeaponData>();
         HashSet<AbilityData> abilities = new HashSet<AbilityData>();
         for (int roll = 0; roll < 60; roll++)

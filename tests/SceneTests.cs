@@ -5,7 +5,7 @@ using Xunit;
 
 public class SceneTests : GameTest
 {
-    /// <summary>The "Kill All Enemies" menu item kills level 0's bots; a "Hit" shake pushes the following camera in and out at FOV 55 and 65, then settles.</summary>
+    /// <summary>The "Kill All Enemies" menu item kills level 0's bots; a "Hit" shake pushes the following camera in and out at FOV 55 and 65 while it follows back at 20 a second, then settles.</summary>
     [Fact]
     public void KillAllEnemiesMenuAndScreenShake()
     {
@@ -22,7 +22,7 @@ public class SceneTests : GameTest
         Assert.Equal(rest + forward * 0.5f, camera.transform.position);
         Assert.Equal(55, camera.cameraBehaviour.fieldOfView);
         Engine.Step(Frame);
-        Assert.Equal(rest - forward * 0.5f, camera.transform.position);
+        Assert.Equal(rest - forward * (20 * Frame), camera.transform.position);
         Assert.Equal(65, camera.cameraBehaviour.fieldOfView);
         Engine.Step(Frame);
         Assert.Equal(rest, camera.transform.position);

@@ -95,5 +95,10 @@ public class ToolTests
         Assert.Equal(new[] { "file1", "file1b", "file2", "file10" }, files);
         Assert.Equal(0, NaturalComparer.instance.Compare("file 2", "file2"));
         Assert.True(NaturalComparer.instance.Compare("a1", "a") < 0);
+        Assert.True(NaturalComparer.instance.Compare(null, "a") < 0);
+        Assert.True(NaturalComparer.instance.Compare("a", null) > 0);
+
+        Assert.Empty(ToolKit.GetTypeByName("NaturalComparer", "NoSuchAssembly"));
+        Assert.Single(ToolKit.GetTypeByName("NaturalComparer"));
     }
 }
