@@ -346,9 +346,8 @@ public static class ToolKit
             return null;
 
         List<Type> returnedTypes;
-        // Empty results are cached as well, so a name that matched nothing is not scanned for
-        // again.
-        // Cached per class name and assembly filter, so each filter gets its own scan.
+        // Cached per class name and assembly filter, empty results as well, so a name and filter
+        // pair is scanned for only once.
         string cacheKey = assemblyName + ":" + className;
         if (typeCache.TryGetValue(cacheKey, out returnedTypes))
             return returnedTypes;
