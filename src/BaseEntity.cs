@@ -128,10 +128,7 @@ public class BaseEntity : MonoBehaviour
             return;
         }
 
-        WeaponBase weaponToUse = weapons[index];
-
-        
-        currentWeapon = weaponToUse as WeaponBase;
+        currentWeapon = weapons[index];
         currentWeapon.gameObject.SetActive(true);
             
 

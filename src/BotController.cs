@@ -105,7 +105,7 @@ public class BotController : MonoBehaviour
             if(!meleeWeapon.isMeleeing)
             {
                 _navMeshAgent.speed = originalSpeed;
-                if(meleeWeapon is MeleeChargeWeapon chargeWeapon)
+                if(meleeWeapon is MeleeChargeWeapon)
                 {
 
                     transform.LookAt(currentTarget.transform);

@@ -5,9 +5,5 @@ using UnityEngine;
 /// </summary>
 public class EnemyEntity : BaseEntity
 {
-    public EnemyEntity()
-    {
-    }
-
     internal BotController myBot;
 }

@@ -96,8 +96,6 @@ public class EntityAnimator : MonoBehaviour
 
 		// current movement direction from the last position
 		_currentMovement = _myEntity.transform.position - _lastMovement;
-		float currentMag = _myEntity.transform.position.magnitude;
-		float lastMag = _lastMovement.magnitude;
 		// Position plus the unit movement direction, flattened to the entity's own height, so
 		// local x reads as strafe and z as forward. With no movement the normalized vector is zero
 		// and both come out near zero.

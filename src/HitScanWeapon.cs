@@ -11,7 +11,7 @@ public class HitScanWeapon : WeaponBase
         // Masks out the Enemy layer, so the ray goes through enemies and hits only the other
         // layers.
         int reverseCombinedLayerMask = ~(LayerMask.GetMask("Enemy"));
-        Debug.DrawLine(barrelTransform.transform.position, barrelTransform.position + barrelTransform.forward * weaponData.range, Color.blue, 5);
+        Debug.DrawLine(barrelTransform.position, barrelTransform.position + barrelTransform.forward * weaponData.range, Color.blue, 5);
         if (Physics.Raycast(barrelTransform.position, barrelTransform.forward, out hit, weaponData.range, reverseCombinedLayerMask))
         {
             CreateTracer(hit.point);

@@ -5,9 +5,7 @@ public static class JSONObjectExtensions
 	/// </summary>
 	public static bool IsError(this JSONObject json)
 	{
-		System.Boolean result;
-		result = json.GetBool("isError", false);
-		return result;
+		return json.GetBool("isError", false);
 	}
 
 	/// <summary>

@@ -120,7 +120,7 @@ public class PlayerCamera : MonoBehaviour
 		float thresholdToScale = 0.75f;
 
 		// Width over height, so this is below 1 only in portrait. Example: 720x1280 gives 0.5625.
-		float screenScale = (float)Screen.width / (float)Screen.height;
+		float screenScale = (float)Screen.width / Screen.height;
 		fovScaleMultiplier = 1f; //we scale only fov [i.e. hor in app]
 
 		if(screenScale < thresholdToScale)
@@ -363,14 +363,12 @@ public class PlayerCamera : MonoBehaviour
 				{
 					if (_zoomAddon < 30)
 						_zoomAddon += 40 * Time.deltaTime;
-					Vector3 newVec = Vector3.MoveTowards(transform.position, followTargetPos, CurrentCameraSettings.maximumSpeedPerSecond * Time.deltaTime * _ballZoomSpeed);
-					transform.position = newVec;
+					transform.position = Vector3.MoveTowards(transform.position, followTargetPos, CurrentCameraSettings.maximumSpeedPerSecond * Time.deltaTime * _ballZoomSpeed);
 					_lastZoomAddTime = Time.time;
 				}
 				else
 				{
-					Vector3 newVec = Vector3.MoveTowards(transform.position, followTargetPos, CurrentCameraSettings.maximumSpeedPerSecond * Time.deltaTime); 
-					transform.position = newVec;
+					transform.position = Vector3.MoveTowards(transform.position, followTargetPos, CurrentCameraSettings.maximumSpeedPerSecond * Time.deltaTime);
 				}
 			}
 			// Never true while both multipliers stay at 0, so _zoomAddon stays 0.

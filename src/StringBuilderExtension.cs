@@ -102,7 +102,7 @@ public static class StringBuilderExtension
 	public static StringBuilder TrimEnd(this StringBuilder sb)
 	{
 			// A null builder is returned as null.
-			if ((object)sb == null || sb.Length == 0) return sb;
+			if (sb == null || sb.Length == 0) return sb;
 
 			int i = sb.Length - 1;
 
@@ -121,7 +121,7 @@ public static class StringBuilderExtension
 	}
 	public static StringBuilder Trim(this StringBuilder sb)
 	{
-			if ((object)sb == null || sb.Length == 0) return sb;
+			if (sb == null || sb.Length == 0) return sb;
 
 			int i = 0;
 

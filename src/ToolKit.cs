@@ -174,7 +174,7 @@ public static class ToolKit
     /// </summary>
     public static float ShortToFloatSimple(short value, float precision)
     {
-        return (float) (value * precision);
+        return value * precision;
     }
 
     public static ushort FloatToUShortSimple(float value, float precision)
@@ -184,7 +184,7 @@ public static class ToolKit
 
     public static float UShortToFloatSimple(ushort value, float precision)
     {
-        return (float) (value * precision);
+        return value * precision;
     }
 
     /// <summary>
@@ -224,7 +224,7 @@ public static class ToolKit
         ushort valueShifted = (ushort) (value - minValue);
         // minValue must be below maxValue, or the ushort subtraction wraps or the divide is by
         // zero.
-        return (float) (minTarget + (valueShifted / (float) deltaValue) * deltaValueTarget);
+        return minTarget + (valueShifted / (float) deltaValue) * deltaValueTarget;
     }
 
     public static float ScaleByteToFloat(byte value, byte minValue, byte maxValue, float minTarget, float maxTarget)
@@ -236,7 +236,7 @@ public static class ToolKit
         // Example: 15 in [0, 31] back to [0, 1] gives about 0.4839, so a pack/unpack round trip
         // loses up to one step of (max - min) / 31. minValue must be below maxValue, or the byte
         // subtraction wraps or the divide is by zero.
-        return (float) (minTarget + (valueShifted / (float) deltaValue) * deltaValueTarget);
+        return minTarget + (valueShifted / (float) deltaValue) * deltaValueTarget;
     }
 
 

@@ -25,7 +25,7 @@ public class TriGun : ProjectileWeapon
         Vector3 dir = pcTransform.forward;
         // Left projectile turns 15 to 30 degrees; the integer Range overload makes -15 exclusive.
         Vector3 left = Quaternion.AngleAxis(UnityEngine.Random.Range(-30, -15), Vector3.up) * dir;
-        left += barrelTransform.transform.position;
+        left += barrelTransform.position;
         GameObject go = GetNewProjectile(left);
         Projectile p = go.GetComponent<Projectile>();
         if (p != null)
@@ -36,7 +36,7 @@ public class TriGun : ProjectileWeapon
         // The arguments are reversed; the right shot is still 15 to 30 degrees, and its exact
         // integer bounds differ from the left.
         Vector3 right = Quaternion.AngleAxis(UnityEngine.Random.Range(30, 15), Vector3.up) * dir;
-        right += barrelTransform.transform.position;
+        right += barrelTransform.position;
         go = GetNewProjectile(right);
         p = go.GetComponent<Projectile>();
         if (p != null)
