@@ -90,24 +90,24 @@ public class ChickenProjectile : Projectile
     private void ChickenExplosion()
     {
         // Holds at most 40 colliders; anything beyond that in range is not damaged.
-        Collider[] overLaps = new Collider[40];
-        int hits = OverlapCast(PreviousPosition, overLaps, ExplosionRange);
-        List<BaseEntity> Entitys = new List<BaseEntity>();
+        Collider[] overlaps = new Collider[40];
+        int hits = OverlapCast(PreviousPosition, overlaps, ExplosionRange);
+        List<BaseEntity> entities = new List<BaseEntity>();
         for (int i = 0; i < hits; i++)
         {
-            Transform t = overLaps[i].transform;
+            Transform t = overlaps[i].transform;
             if (t != null)
             {
-                BaseEntity E = t.GetComponent<BaseEntity>();
-                if (E != null)
+                BaseEntity entity = t.GetComponent<BaseEntity>();
+                if (entity != null)
                 {
-                    Entitys.Add(E);
+                    entities.Add(entity);
                 }
             }
         }
         // Replaces the list from the last hit check so only entities in the blast radius take
         // damage, and owners are included.
-        hitEntities = Entitys;
+        hitEntities = entities;
 
         DealDamageToHitEntities();
 

@@ -81,10 +81,10 @@ public class PlayerController : MonoBehaviour
     {
         transform.LookAt(currentLookAt);
 
-        var temp = transform.eulerAngles;
-        temp.x = 0;
+        var angles = transform.eulerAngles;
+        angles.x = 0;
 
-        transform.eulerAngles = temp;
+        transform.eulerAngles = angles;
     }
 
     private void Move()

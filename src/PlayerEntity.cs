@@ -66,9 +66,9 @@ public class PlayerEntity : BaseEntity
         // 0..count-1 for the no-repeat path. With no match in 10 tries the ability is left
         // unchanged.
         Dictionary<int, AbilityData> allDatas = DataManager.Instance.GetAbilityDatas();
-        int num = allDatas.Keys.Count;
+        int abilityCount = allDatas.Keys.Count;
         
-        int randomAbilityIndex = UnityEngine.Random.Range(0, num);
+        int randomAbilityIndex = UnityEngine.Random.Range(0, abilityCount);
         if (GameManager.Instance.DontRerollSameAbilityTwice)
         {
 	        for (int i = 0; i < 10; i++)
@@ -78,21 +78,21 @@ public class PlayerEntity : BaseEntity
 			        ChangeCurrentAbility(allDatas[randomAbilityIndex]);
 			        break;
 		        }
-		        randomAbilityIndex = UnityEngine.Random.Range(0, num);
+		        randomAbilityIndex = UnityEngine.Random.Range(0, abilityCount);
 	        }
         }
         else
         {
 	        // This path picks by position in enumeration order instead of by key.
-	        int key = 0;
+	        int position = 0;
 	        foreach (KeyValuePair<int, AbilityData> allData in allDatas)
 	        {
-		        if (key == randomAbilityIndex)
+		        if (position == randomAbilityIndex)
 		        {
 			        ChangeCurrentAbility(allData.Value);
 			        break;
 		        }
-		        key++;
+		        position++;
 	        }
         }
     }

@@ -13,41 +13,41 @@ public class PlayerInGameInventory
     {
         PlayerInGameInventory copiedItem = (PlayerInGameInventory)MemberwiseClone();
 
-        List<OwnedAsset> weaponItems = new List<OwnedAsset>();
+        List<OwnedAsset> copiedAssets = new List<OwnedAsset>();
        
 
         foreach (OwnedAsset asset in WeaponsOwned)
         {
-            weaponItems.Add(asset.ShallowCopy());
+            copiedAssets.Add(asset.ShallowCopy());
         }
 
-        copiedItem.WeaponsOwned = weaponItems;
+        copiedItem.WeaponsOwned = copiedAssets;
         // The variable is given a new list before each refill, so each copied list is separate.
-        weaponItems = new List<OwnedAsset>();
+        copiedAssets = new List<OwnedAsset>();
 
         foreach (OwnedAsset asset in AbilitiesOwned)
         {
-            weaponItems.Add(asset.ShallowCopy());
+            copiedAssets.Add(asset.ShallowCopy());
         }
-        copiedItem.AbilitiesOwned = weaponItems;
+        copiedItem.AbilitiesOwned = copiedAssets;
 
 
-        weaponItems = new List<OwnedAsset>();
+        copiedAssets = new List<OwnedAsset>();
 
         foreach (OwnedAsset asset in MonstersOwned)
         {
-            weaponItems.Add(asset.ShallowCopy());
+            copiedAssets.Add(asset.ShallowCopy());
         }
 
-        copiedItem.MonstersOwned = weaponItems;
+        copiedItem.MonstersOwned = copiedAssets;
 
-        weaponItems = new List<OwnedAsset>();
+        copiedAssets = new List<OwnedAsset>();
 
         foreach (OwnedAsset asset in MonsterWavesOwned)
         {
-            weaponItems.Add(asset.ShallowCopy());
+            copiedAssets.Add(asset.ShallowCopy());
         }
-        copiedItem.MonsterWavesOwned = weaponItems;
+        copiedItem.MonsterWavesOwned = copiedAssets;
 
 
         return copiedItem;

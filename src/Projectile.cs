@@ -104,7 +104,7 @@ public class Projectile : MonoBehaviour, IPooledResettable
         int hits = Cast(PreviousPosition, direction, _Hits, magnitude);
         string ownerTag = ownerEntity.tag;
         string projectileTag = this.tag;
-        List<BaseEntity> enemyEntitys = new List<BaseEntity>();
+        List<BaseEntity> enemyEntities = new List<BaseEntity>();
         bool hitSomething = false;
         for (int i = 0; i < hits; i++)
         {
@@ -120,7 +120,7 @@ public class Projectile : MonoBehaviour, IPooledResettable
                     if (enemyEntity == ownerEntity || enemyEntity.IsDead)
                         continue;
 
-                    enemyEntitys.Add(enemyEntity);
+                    enemyEntities.Add(enemyEntity);
                 }
 
                 // Any other collider, including walls without a BaseEntity, counts as a hit and
@@ -130,7 +130,7 @@ public class Projectile : MonoBehaviour, IPooledResettable
         }
 
         // Overwrites the list on every call, so only this step's hits take damage.
-        hitEntities = enemyEntitys;
+        hitEntities = enemyEntities;
 
         return hitSomething;
     }

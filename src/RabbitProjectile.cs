@@ -94,24 +94,24 @@ public class RabbitProjectile : Projectile
 
     private void ShockwaveHits()
     {
-        Collider[] overLaps = new Collider[40];
+        Collider[] overlaps = new Collider[40];
         // Capped at 40 colliders, and owners inside the range are included.
-        int hits = OverlapCast(PreviousPosition, overLaps, ShockwaveRange);
-        List<BaseEntity> Entitys = new List<BaseEntity>();
+        int hits = OverlapCast(PreviousPosition, overlaps, ShockwaveRange);
+        List<BaseEntity> entities = new List<BaseEntity>();
         for (int i = 0; i < hits; i++)
         {
-            Transform t = overLaps[i].transform;
+            Transform t = overlaps[i].transform;
             if (t != null)
             {
-                BaseEntity E = t.GetComponent<BaseEntity>();
-                if (E != null)
+                BaseEntity entity = t.GetComponent<BaseEntity>();
+                if (entity != null)
                 {
-                    Entitys.Add(E);
+                    entities.Add(entity);
                 }
             }
         }
         // Replaced every pulse, so each shockwave damages everything in range again.
-        hitEntities = Entitys;
+        hitEntities = entities;
 
         DealDamageToHitEntities();
     }

@@ -14,8 +14,8 @@ public class SpawnPoint : MonoBehaviour
     {
         // Counts enemy-layer colliders within 2 units. The 5-slot buffer only caps the count, and
         // any hit blocks the spawn point.
-        int num = Physics.OverlapSphereNonAlloc(transform.position, 2, collisions, LayerMask.GetMask("Enemy"));
-        if (num > 0)
+        int enemyCount = Physics.OverlapSphereNonAlloc(transform.position, 2, collisions, LayerMask.GetMask("Enemy"));
+        if (enemyCount > 0)
         {
             return false;
         }

@@ -5,7 +5,7 @@ public static class StringBuilderExtension
 	/// <summary>
 	/// Indexed by a single digit 0 to 9.
 	/// </summary>
-	private static char[] charToInt = new char[] { '0', '1', '2', '3', '4', '5', '6', '7', '8', '9' };
+	private static char[] digitChars = new char[] { '0', '1', '2', '3', '4', '5', '6', '7', '8', '9' };
 
 	/// <summary>
 	/// Reverses the characters from startIndex to endIndex in place, both ends included. With an
@@ -54,7 +54,7 @@ public static class StringBuilderExtension
 			int count = 1;
 			do
 			{
-					sb.Append(charToInt[unumber % 10]);
+					sb.Append(digitChars[unumber % 10]);
 					unumber /= 10;
 					// A comma goes in after every third digit only when more digits follow, so no
 					// separator leads the result.
@@ -84,7 +84,7 @@ public static class StringBuilderExtension
 			int count = 1;
 			do
 			{
-					sb.Append(charToInt[unumber % 10]);
+					sb.Append(digitChars[unumber % 10]);
 					unumber /= 10;
 					if (useThousandSeparator && unumber > 0 && count % 3 == 0)
 					{

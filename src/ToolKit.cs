@@ -310,9 +310,9 @@ public static class ToolKit
     public static string ToReadableString(this List<string> list)
     {
         StringBuilder sb = new StringBuilder();
-        foreach (var kvp in list)
+        foreach (var element in list)
         {
-            sb.Append("[Element: " + kvp + "]");
+            sb.Append("[Element: " + element + "]");
         }
 
         return sb.ToString();
@@ -321,9 +321,9 @@ public static class ToolKit
     public static string ToReadableString(this HashSet<string> set)
     {
         StringBuilder sb = new StringBuilder();
-        foreach (var kvp in set)
+        foreach (var element in set)
         {
-            sb.Append("[" + kvp + "]");
+            sb.Append("[" + element + "]");
         }
 
         return sb.ToString();
@@ -332,9 +332,9 @@ public static class ToolKit
     public static string ToReadableString(this HashSet<string> set, string valuePrefix)
     {
         StringBuilder sb = new StringBuilder();
-        foreach (var kvp in set)
+        foreach (var element in set)
         {
-            sb.Append("[" + valuePrefix + ": " + kvp + "]");
+            sb.Append("[" + valuePrefix + ": " + element + "]");
         }
 
         return sb.ToString();
@@ -412,14 +412,14 @@ public static class ToolKit
         // enables overflow checking.
         unchecked
         {
-            var num = 2119410281;
-            num = -1521134295 * num + key1;
-            num += (num << 10);
-            num ^= (num >> 6);
-            num = -1521134295 * num + key2;
-            num += (num << 10);
-            num ^= (num >> 6);
-            return num;
+            var hash = 2119410281;
+            hash = -1521134295 * hash + key1;
+            hash += (hash << 10);
+            hash ^= (hash >> 6);
+            hash = -1521134295 * hash + key2;
+            hash += (hash << 10);
+            hash ^= (hash >> 6);
+            return hash;
         }
     }
 

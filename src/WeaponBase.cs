@@ -16,7 +16,7 @@ public class WeaponBase : MonoBehaviour
 
     private float _timeAtLastShot;
     internal float _bulletsInClip;
-    private float _shotsPerSecond;
+    private float _secondsPerShot;
 
     private bool _isReloading;
 
@@ -32,14 +32,14 @@ public class WeaponBase : MonoBehaviour
         ownerEntity = owner;
         this.weaponData = weaponData;
 
-        SetClipsizeMutliplier();
+        SetClipsizeMultiplier();
         _bulletsInClip = clipSize;
 
         if (this.weaponData.firerate != 0)
         {
             // This is the minimum delay between shots: firerate 10 gives 0.1 s. With firerate 0 it
             // stays 0, so there is no rate limit.
-            _shotsPerSecond = 1/this.weaponData.firerate;
+            _secondsPerShot = 1/this.weaponData.firerate;
         }
     }
 
@@ -49,7 +49,7 @@ public class WeaponBase : MonoBehaviour
 
     public virtual bool Shoot()
     {
-        if (Time.time < _timeAtLastShot + _shotsPerSecond)
+        if (Time.time < _timeAtLastShot + _secondsPerShot)
         {
             return false;
         }
@@ -328,7 +328,7 @@ public class WeaponBase : MonoBehaviour
 
         return HitTarget.Default;
     }
-    private void SetClipsizeMutliplier()
+    private void SetClipsizeMultiplier()
     {
     }
 }
